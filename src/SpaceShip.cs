@@ -222,14 +222,14 @@ public class SpaceShip : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            // The offset is applied around the world origin on x and y, and the saved position is
-            // restored when the shake ends.
+            // The offset is applied around the world origin on x and y, where the camera rests
+            // when the shake ends.
             Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
 
             yield return null;
         }
 
-        Camera.main.transform.position = originalCamPos;
+        Camera.main.transform.position = new Vector3(0, 0, originalCamPos.z);
     }
 
     void OnGUI()

@@ -1,4 +1,4 @@
-// Stand-in for the ads plugin, which can't be had here: it prints where the banner would show or hide, and uses no network.
+// Stand-in for the ads plugin: prints where the banner would show or hide.
 public static class GoogleMobileAdsPlugin
 {
     public static void ShowBannerView() => System.Console.WriteLine("banner shown");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, which can't be had here: only the members the game calls, and a small frame loop.
+// Stand-in for the Unity engine: only the members the game calls, and a small frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,7 +61,7 @@ public static class Application { public static int loadedLevel; internal static
 public class GUIStyle { }
 public class GUIContent { public static GUIContent none = new(); }
 
-// Draws nothing: keeps what it would draw in Engine.drawn; y counts from the top.
+// Draws nothing: lists it in Engine.drawn; y counts from the top.
 public static class GUI
 {
     public static bool Button(Rect r, GUIContent content, GUIStyle style)
@@ -155,7 +155,6 @@ public class AudioSource : Component
     public void Stop() => isPlaying = false;
 }
 
-// The frame loop; the host gives each level's builder.
 public static class Engine
 {
     public static Action[] levels;

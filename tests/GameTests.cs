@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The engine's state is static: the tests stay in this one class.
 public class GameTests
 {
     readonly StringWriter printed = new();
@@ -124,6 +123,13 @@ public class GameTests
         Wait(30);
         Assert.Equal(new Vector3(0, 0, -10), Get("camera").transform.position);
         Assert.Equal(Color.white, mine.GetComponent<SpriteRenderer>().color);
+        for (int i = 0; i < 2; i++)
+        {
+            mine.position = Ship.position + (Vector3)Ship.rigidbody2D.velocity * 0.1f;
+            Wait(2);
+        }
+        Wait(9);
+        Assert.Equal(new Vector3(0, 0, -10), Get("camera").transform.position);
         Wait(270);
         Assert.DoesNotContain(spark, Engine.scene);
     }
