@@ -18,7 +18,7 @@ public class SpaceShip : MonoBehaviour
 	
     private int fuel = 1;
 	private int score = 0;
-	private int compo = 1;
+	private int combo = 1;
 	private Vector3 mins, maxs;
     public Transform Combobar;
     public int coolmove;
@@ -50,15 +50,15 @@ public class SpaceShip : MonoBehaviour
 		{
             // Speed is clamped to 0.1–10. Volume is speed/10 and pitch runs from 1 to 1.25, so a
             // speed of 6 gives volume 0.6 and pitch 1.15.
-            float practualvelocity = Mathf.Clamp(rigidbody2D.velocity.magnitude, 0.1f, 10);
+            float speed = Mathf.Clamp(rigidbody2D.velocity.magnitude, 0.1f, 10);
             if(!audio.isPlaying)
             {
                 audio.Play();
             }
             else
             {
-                audio.volume = (practualvelocity / 10) * 1;
-                audio.pitch = 1 + (practualvelocity/10) * 1 * 0.25f;
+                audio.volume = (speed / 10) * 1;
+                audio.pitch = 1 + (speed/10) * 1 * 0.25f;
             }
 		}
 		else
@@ -146,10 +146,10 @@ public class SpaceShip : MonoBehaviour
                 coolmove = Mathf.Clamp(coolmove += 1, 0, 5);
                 other.gameObject.audio.Play();
 
-                Transform bullethuffGO = GameObject.Instantiate(mineCollisionPrefab, other.transform.position, Quaternion.identity) as Transform;
-                Destroy(bullethuffGO.gameObject, 5);
+                Transform mineCollisionGO = GameObject.Instantiate(mineCollisionPrefab, other.transform.position, Quaternion.identity) as Transform;
+                Destroy(mineCollisionGO.gameObject, 5);
 			    StartCoroutine("Shake");
-                compo +=1 ;
+                combo +=1 ;
                 other.gameObject.GetComponent<MobAni>().activem = true;
                 Combobar.gameObject.GetComponent<ScoreAndCombo>().bouncebonus();
                 break;
@@ -184,10 +184,10 @@ public class SpaceShip : MonoBehaviour
 				        fuel +=1;
                     }
 
-			        // The score adds the combo value, so 3 bounces (compo 4) add 4 points. The
+			        // The score adds the combo value, so 3 bounces (combo 4) add 4 points. The
 			        // combo then restarts at 1.
-			        score += (compo-1) + 1;
-			        compo = 1;
+			        score += (combo-1) + 1;
+			        combo = 1;
                     Combobar.gameObject.GetComponent<ScoreAndCombo>().getbonus();
 		            break;
 		    case "bonus":
