@@ -37,9 +37,8 @@ public class SpaceShip : MonoBehaviour
         maxs = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height - bannerHeight, 10));
         GetComponent<SpriteRenderer>().color = Color.yellow;
 
-        Transform trailerGO = Instantiate(trailerPrefab, transform.position, Quaternion.identity) as Transform;
-        trailerGO.parent =transform;
-        trailerCurrent = trailerGO;
+        trailerCurrent = Instantiate(trailerPrefab, transform.position, Quaternion.identity) as Transform;
+        trailerCurrent.parent = transform;
     }
 	private float duration = 0.1f;
 
@@ -57,8 +56,8 @@ public class SpaceShip : MonoBehaviour
             }
             else
             {
-                audio.volume = (speed / 10) * 1;
-                audio.pitch = 1 + (speed/10) * 1 * 0.25f;
+                audio.volume = speed / 10;
+                audio.pitch = 1 + speed / 10 * 0.25f;
             }
 		}
 		else
@@ -93,7 +92,7 @@ public class SpaceShip : MonoBehaviour
                 // A new dash resets the bounce count that feeds the pickup bonus.
                 coolmove = 0;
                 // Dash speed is 6 plus the diamond count, so 2 diamonds give a speed of 8.
-                rigidbody2D.velocity = (force * (6 + Combobar.gameObject.GetComponent<ScoreAndCombo>().diamonamount));
+                rigidbody2D.velocity = force * (6 + Combobar.gameObject.GetComponent<ScoreAndCombo>().diamonamount);
                 fuel -= 1;
             }
             else
@@ -130,9 +129,8 @@ public class SpaceShip : MonoBehaviour
             trailerCurrent.rigidbody2D.velocity = rigidbody2D.velocity;
             Destroy(trailerCurrent.gameObject, 3);
             this.transform.position = pos;
-            Transform trailerGO = Instantiate(trailerPrefab, transform.position, Quaternion.identity) as Transform;
-            trailerGO.parent = transform;
-            trailerCurrent = trailerGO;
+            trailerCurrent = Instantiate(trailerPrefab, transform.position, Quaternion.identity) as Transform;
+            trailerCurrent.parent = transform;
         }
 	}
 	
@@ -143,7 +141,7 @@ public class SpaceShip : MonoBehaviour
         {
             case "enemy":
                 // The bounce count is capped at 5 and is counted only since the last dash.
-                coolmove = Mathf.Clamp(coolmove += 1, 0, 5);
+                coolmove = Mathf.Clamp(coolmove + 1, 0, 5);
                 other.gameObject.audio.Play();
 
                 Transform mineCollisionGO = GameObject.Instantiate(mineCollisionPrefab, other.transform.position, Quaternion.identity) as Transform;
@@ -186,7 +184,7 @@ public class SpaceShip : MonoBehaviour
 
 			        // The score adds the combo value, so 3 bounces (combo 4) add 4 points. The
 			        // combo then restarts at 1.
-			        score += (combo-1) + 1;
+			        score += combo;
 			        combo = 1;
                     Combobar.gameObject.GetComponent<ScoreAndCombo>().getbonus();
 		            break;
@@ -238,7 +236,7 @@ public class SpaceShip : MonoBehaviour
         {
             // The window extends 20 px past every edge so it covers the whole screen and blocks
             // input behind it.
-            GUI.ModalWindow(0, new Rect(0-20, 0-20, Screen.width+40, Screen.height+40), Confirmwindow, GUIContent.none);
+            GUI.ModalWindow(0, new Rect(-20, -20, Screen.width+40, Screen.height+40), Confirmwindow, GUIContent.none);
         }
     }
 
